@@ -99,12 +99,3 @@ public class music_manager : MonoBehaviour
         }
     }
 }
-
-
-
-[System.Serializable]
-public class class_ac
-{
-    public string s_name;
-    public List<AudioClip> ac_list_clips;
-}
