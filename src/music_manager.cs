@@ -94,6 +94,7 @@ public class music_manager : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("pp_settings_music") == 0)
             {
+                MusicSource.enabled = true;
                 MusicSource.Play();
             }
         }
