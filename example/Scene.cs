@@ -311,7 +311,7 @@ public class Scene
         {
             s.AppendLine("  eye " + e.name + " at " + e.transform.position + " stage " + e.i_stage);
         }
-        foreach (var d in Object.FindObjectsOfType<dialogue>())
+        foreach (var d in Object.FindObjectsOfType<dialogue>().Where(d => d.CurrentTarget != null))
         {
             var t = d.txt_list_txt_ok_no;
             s.AppendLine("  bubble \"" + t[0].text + "\"" + (d.IsBig ? " [" + t[1].text + "] [" + t[2].text + "]" : ""));

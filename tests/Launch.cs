@@ -39,7 +39,7 @@ static class Launch
         scene.Tap(e.transform.position.x, e.transform.position.y);
     }
 
-    // Taps the eyes one after another until none is left.
+    // Taps the eyes one after another until none is left, then lets the game go on.
     public static void Clear(this Scene scene)
     {
         for (int i = 0; i < 100 && scene.Eyes().Any(e => e.i_stage >= 0); i++)
@@ -47,5 +47,6 @@ static class Launch
             scene.Tap(scene.Eyes().First(e => e.i_stage >= 0));
             scene.Wait(0.6f);
         }
+        scene.Wait(3f);
     }
 }

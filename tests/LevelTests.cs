@@ -49,11 +49,8 @@ public class LevelTests
     [Fact]
     public void ASecondLaunchGoesOnAtTheLevelReached()
     {
-        var scene = Launch.Game();
-        scene.Clear();
-        scene.Wait(3f);
-        Assert.Equal("lvl.2", scene.controller.txt_lvls.text);
-        scene = Launch.Game(PlayerPrefs.path);
+        Launch.Game().Clear();
+        var scene = Launch.Game(PlayerPrefs.path);
         Assert.Equal("lvl.2", scene.controller.txt_lvls.text);
         Assert.True(scene.controller.g_list_bck_nxt[0].activeSelf);
     }
@@ -107,13 +104,11 @@ public class LevelTests
     {
         var scene = Launch.Game();
         scene.Clear();
-        scene.Wait(3f);
         Assert.Contains("m_win", AudioSource.played);
         Assert.Equal(("lvl.2", 1), (scene.controller.txt_lvls.text, PlayerPrefs.GetInt("pp_lvls_max")));
 
         scene = Launch.Game(null, null, ("pp_lvls_current", 4), ("pp_lvls_max", 4));
         scene.Clear();
-        scene.Wait(3f);
         Assert.Equal("lvl.5", scene.controller.txt_lvls.text);
         Assert.True(scene.Press("ok"));
         scene.Wait(3f);
@@ -126,7 +121,6 @@ public class LevelTests
         Application.installerName = "ir.mservices.market";
         var scene = Launch.Game(null, null, ("pp_lvls_current", 99), ("pp_lvls_max", 99));
         scene.Clear();
-        scene.Wait(3f);
         Assert.True(scene.Press("ok"));
         var intent = Assert.Single(AndroidJavaObject.started);
         Assert.Equal(("myket://details?id=com.company.game", "ir.mservices.market"), (intent.fields["Data"].ToString(), intent.fields["Package"]));
