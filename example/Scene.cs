@@ -156,8 +156,9 @@ public class Scene
             var part = Add<Animator>("i_" + i, eye.transform);
             var cornea = Add<Animator>("i_cornea_movement", part.transform);
             part.gameObject.AddComponent<i_anims>().anim = cornea;
-            AddClip(part.gameObject, 0f, null).f_every = 2f;
-            part.GetComponent<Clip>().s_list_every.AddRange(new[] { "v_ae_i_breath", "v_ae_i_cornea_movement", "v_ae_i_cornea_blink" });
+            var clip = AddClip(part.gameObject, 0f, null);
+            clip.f_every = 2f;
+            clip.s_list_every.AddRange(new[] { "v_ae_i_breath", "v_ae_i_cornea_movement", "v_ae_i_cornea_blink" });
             e.anim_list_i.Add(part);
             e.sr_list_i_cornea.Add(cornea.gameObject.AddComponent<SpriteRenderer>());
         }

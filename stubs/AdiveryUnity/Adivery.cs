@@ -5,7 +5,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace AdiveryUnity
 {
@@ -51,7 +50,7 @@ namespace AdiveryUnity
                 if (rewarded.Contains(placementId))
                 {
                     var reward = new AdiveryReward { PlacementId = placementId, IsRewarded = true };
-                    listeners.ToList().ForEach(l => l.OnRewardedAdClosed?.Invoke(null, reward));
+                    listeners.ForEach(l => l.OnRewardedAdClosed?.Invoke(null, reward));
                 }
             }
         }
