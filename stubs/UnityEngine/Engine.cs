@@ -300,7 +300,7 @@ namespace UnityEngine
             frame++;
             time += deltaTime;
             Time.deltaTime = deltaTime;
-            var live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            var live = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (var b in live.Where(b => b.awoken && !b.started && b.enabled))
             {
                 b.started = true;
