@@ -89,12 +89,14 @@ public class AdManager : MonoBehaviour
         PlayerPrefs.SetInt("pp_ad_rewarded", 1);
         Adivery.PrepareRewardedAd(s_ad_rewarded);
         
-        ad_rewarded = new AdiveryListener();
-        ad_rewarded.OnError += v_ad_rewarded_error;   // Handling ad loading error
-        ad_rewarded.OnRewardedAdLoaded += v_ad_rewarded_loaded;  // Handling ad loaded event
-        ad_rewarded.OnRewardedAdClosed += v_ad_rewarded_closed;  // Handling ad closed event
-        
-        Adivery.AddListener(ad_rewarded);
+        if (ad_rewarded == null) {
+            ad_rewarded = new AdiveryListener();
+            ad_rewarded.OnError += v_ad_rewarded_error;   // Handling ad loading error
+            ad_rewarded.OnRewardedAdLoaded += v_ad_rewarded_loaded;  // Handling ad loaded event
+            ad_rewarded.OnRewardedAdClosed += v_ad_rewarded_closed;  // Handling ad closed event
+            
+            Adivery.AddListener(ad_rewarded);
+        }
     }
     
     void v_ad_rewarded_loaded(object caller, string s_ad_id) {
@@ -118,8 +120,8 @@ public class AdManager : MonoBehaviour
         if (Adivery.IsLoaded(s_ad_rewarded)) {
             Adivery.Show(s_ad_rewarded);
         } else {
-            // With no rewarded ad ready, nothing is shown; a new preparation and listener are set
-            // up, and the player must try again.
+            // With no rewarded ad ready, nothing is shown; a new preparation is made, and the
+            // player must try again.
             v_ad_rewarded();
         }
     }

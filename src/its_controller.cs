@@ -121,6 +121,8 @@ public class its_controller : MonoBehaviour
     {
         f_size_I += 5f;
         anim_clouds.SetBool("its_tf", true);
+        g_list_bck_nxt[0].SetActive(false);
+        g_list_bck_nxt[1].SetActive(false);
 
 
 

@@ -171,13 +171,13 @@ public class settings : MonoBehaviour
         //0 auto // 1 day // 2 night
         if(PlayerPrefs.GetInt("pp_settings_daynight")==2)
         {
-            // Only night forces the overlay on. Auto clears it here, because its clock check runs
-            // only through v_tiktok, so switching to auto at 22:00 leaves it off until then.
+            // Only night forces the overlay on; auto runs its clock check through v_tiktok.
             g_night.SetActive(true);
         }
         else
         {
             g_night.SetActive(false);
+            v_tiktok();
         }
         img_daynight.sprite=sp_list_daynight_day_night[PlayerPrefs.GetInt("pp_settings_daynight")];
     }

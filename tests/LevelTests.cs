@@ -150,6 +150,9 @@ public class LevelTests
         scene.Wait(3f);
         Assert.Equal("lvl.2", scene.controller.txt_lvls.text);
         Assert.True(scene.Press("next"));
+        Assert.False(scene.Press("next"));
+        scene.Wait(3f);
+        Assert.Equal(("lvl.3", 2, 3), (scene.controller.txt_lvls.text, PlayerPrefs.GetInt("pp_lvls_current"), scene.Eyes().Count));
         Assert.True(scene.Press("next"));
         scene.Wait(3f);
         Assert.Equal("lvl.4", scene.controller.txt_lvls.text);
