@@ -54,7 +54,7 @@ public class FeatureTests
         var scene = Launch.Game();
         var night = DateTime.Now.Hour >= 21 || DateTime.Now.Hour <= 6;
         Assert.Equal(night, scene.settings.g_night.activeSelf);
-        foreach (var (i, s, on) in new[] { (1, "day", false), (2, "night", true), (0, "auto", false) })
+        foreach (var (i, s, on) in new[] { (1, "day", false), (2, "night", true), (0, "auto", night) })
         {
             scene.Press("daynight");
             Assert.Equal((i, s, on), (PlayerPrefs.GetInt("pp_settings_daynight"), scene.settings.img_daynight.sprite.name, scene.settings.g_night.activeSelf));
