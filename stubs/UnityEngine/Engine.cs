@@ -368,7 +368,7 @@ namespace UnityEngine
             touching = now;
         }
 
-        static bool Touchable(Collider2D c) => c.enabled && c.gameObject.activeInHierarchy && !c.destroyed;
+        static bool Touchable(Collider2D c) => c.enabled && c.gameObject.activeInHierarchy;
 
         static void Enter(GameObject g, Collider2D other)
         {
