@@ -62,16 +62,16 @@ public class AdManager : MonoBehaviour
         Adivery.PrepareInterstitialAd(s_ad_interstitial);
 
         ad_interstitial = new AdiveryListener();
-        ad_interstitial.OnError += v_ad_insterstitial_error;   // Handling ad loading error
-        ad_interstitial.OnInterstitialAdLoaded += v_ad_intersstitial_loaded;  // Handling ad loaded event
+        ad_interstitial.OnError += v_ad_interstitial_error;   // Handling ad loading error
+        ad_interstitial.OnInterstitialAdLoaded += v_ad_interstitial_loaded;  // Handling ad loaded event
         
         Adivery.AddListener(ad_interstitial);
     }
     
-    public void v_ad_intersstitial_loaded(object caller, string s_ad_id) {
+    public void v_ad_interstitial_loaded(object caller, string s_ad_id) {
     }
     
-    public void v_ad_insterstitial_error(object caller, AdiveryError error) {
+    public void v_ad_interstitial_error(object caller, AdiveryError error) {
         Debug.Log("placement : " + error.PlacementId + " error : " + error.Reason);
     }
 
