@@ -91,21 +91,18 @@ public class its_controller : MonoBehaviour
 
 
 
-        var f_width = Screen.width;
-        var f_height = Screen.height;
-        float f_TARGET_ASPECT_WIDTH_HEIGHT = 10f / 18f;
-        var f_WIDTH_HEIGHT_ASPECT = (float)f_width / (float)f_height;
+        float f_target_aspect = 10f / 18f;
+        var f_aspect = (float)Screen.width / Screen.height;
 
 
 
-        if (f_WIDTH_HEIGHT_ASPECT >= f_TARGET_ASPECT_WIDTH_HEIGHT)
+        if (f_aspect >= f_target_aspect)
         {
             f_size_I = 13.5f;
         }
         else
         {
-            float E = f_TARGET_ASPECT_WIDTH_HEIGHT / f_WIDTH_HEIGHT_ASPECT;
-            f_size_I = 13.5f * E;
+            f_size_I = 13.5f * (f_target_aspect / f_aspect);
         }
 
 
@@ -138,17 +135,16 @@ public class its_controller : MonoBehaviour
 
 
 
-        List<GameObject> __g_list_i = new List<GameObject>();
+        List<GameObject> g_list_i = new List<GameObject>();
         for (int i1 = 0; i1 < transform.childCount; i1++)
         {
-            var g1 = transform.GetChild(i1).gameObject;
-            __g_list_i.Add(g1);
+            g_list_i.Add(transform.GetChild(i1).gameObject);
         }
-        for (int i1 = 0; i1 < __g_list_i.Count; i1++)
+        for (int i1 = 0; i1 < g_list_i.Count; i1++)
         {
-            Destroy(__g_list_i[i1]);
+            Destroy(g_list_i[i1]);
         }
-        __g_list_i.Clear();
+        g_list_i.Clear();
 
         its_gaming = false;
         anim_black.SetInteger("i_anim", 0);
@@ -167,8 +163,7 @@ public class its_controller : MonoBehaviour
         }
         else
         {
-            int i1 = Random.Range(0, 8);
-            anim_bg.SetInteger("i_anim", i1);
+            anim_bg.SetInteger("i_anim", Random.Range(0, 8));
         }
 
 
@@ -191,8 +186,8 @@ public class its_controller : MonoBehaviour
 
 
         /// MAIN CAMERA
-        var f_y_ = Mathf.Lerp(g_list_settings_music_sounds_vibrate_daynight_quit[0].transform.position.y, 13f, 0.5f);
-        main_camera.transform.position = new Vector3(0f, f_y_, 0f);
+        var f_camera_y = Mathf.Lerp(g_list_settings_music_sounds_vibrate_daynight_quit[0].transform.position.y, 13f, 0.5f);
+        main_camera.transform.position = new Vector3(0f, f_camera_y, 0f);
 
 
 
@@ -216,29 +211,28 @@ public class its_controller : MonoBehaviour
 
 
         /// LEVEL
-        var i_ = 0;
+        var i_cell = 0;
         clvl = class_list_lvls[PlayerPrefs.GetInt("pp_lvls_current")];
-        i_taps = class_list_lvls[PlayerPrefs.GetInt("pp_lvls_current")].i_taps;
-        for (float i1 = 9f; i1 >= -9f; i1 -= 3f)
+        i_taps = clvl.i_taps;
+        for (float f_row = 9f; f_row >= -9f; f_row -= 3f)
         {
-            for (float i2 = -6f; i2 <= 6f; i2 += 3f)
+            for (float f_column = -6f; f_column <= 6f; f_column += 3f)
             {
-                if (clvl.i_list_i[i_] >= 0)
+                if (clvl.i_list_i[i_cell] >= 0)
                 {
-                    var g1 = Instantiate(TargetPrefab, new Vector3(i2, i1, 10f), Quaternion.identity, transform);
-                    g1.name = clvl.i_list_i[i_].ToString();
+                    var g1 = Instantiate(TargetPrefab, new Vector3(f_column, f_row, 10f), Quaternion.identity, transform);
+                    g1.name = clvl.i_list_i[i_cell].ToString();
 
-                    var i3 = Random.Range(0, __g_list_i.Count);
-                    __g_list_i.Insert(i3, g1);
+                    g_list_i.Insert(Random.Range(0, g_list_i.Count), g1);
                 }
 
-                i_ += 1;
+                i_cell += 1;
             }
         }
 
-        for (int i1 = 0; i1 < __g_list_i.Count; i1++)
+        for (int i1 = 0; i1 < g_list_i.Count; i1++)
         {
-            __g_list_i[i1].SetActive(true);
+            g_list_i[i1].SetActive(true);
 
             yield return new WaitForSeconds(0.01f);
         }
@@ -425,9 +419,9 @@ public class its_controller : MonoBehaviour
                 /// lvl 100 | check 2
                 if (PlayerPrefs.GetInt("pp_lvls_current") >= PlayerPrefs.GetInt("pp_lvls_maxxx"))
                 {
-                    var i1 = Instantiate(TargetPrefab, Vector3.zero, Quaternion.identity, transform);
-                    i1.name = Random.Range(1, 4).ToString();
-                    i1.SetActive(true);
+                    var g1 = Instantiate(TargetPrefab, Vector3.zero, Quaternion.identity, transform);
+                    g1.name = Random.Range(1, 4).ToString();
+                    g1.SetActive(true);
 
                     Instantiate(g_dialogue_the_end, Vector3.zero, Quaternion.identity);
                 }
@@ -502,46 +496,46 @@ public class its_controller : MonoBehaviour
         var g1 = Instantiate(g_mini_clouds, Vector3.zero, Quaternion.identity);
         g1.transform.position = new Vector3(0f, Random.Range(-15f, 15f), 0f);
 
-        var g_ = new List<GameObject>();
-        g_.Add(g1.transform.GetChild(0).transform.GetChild(0).gameObject);
-        g_.Add(g1.transform.GetChild(0).transform.GetChild(1).gameObject);
-        g_.Add(g1.transform.GetChild(0).transform.GetChild(2).gameObject);
-        g_.Add(g1.transform.GetChild(0).transform.GetChild(3).gameObject);
-        g_.Add(g1.transform.GetChild(0).transform.GetChild(4).gameObject);
-        g_.Add(g1.transform.GetChild(0).transform.GetChild(5).gameObject);
+        var g_list_clouds = new List<GameObject>();
+        g_list_clouds.Add(g1.transform.GetChild(0).GetChild(0).gameObject);
+        g_list_clouds.Add(g1.transform.GetChild(0).GetChild(1).gameObject);
+        g_list_clouds.Add(g1.transform.GetChild(0).GetChild(2).gameObject);
+        g_list_clouds.Add(g1.transform.GetChild(0).GetChild(3).gameObject);
+        g_list_clouds.Add(g1.transform.GetChild(0).GetChild(4).gameObject);
+        g_list_clouds.Add(g1.transform.GetChild(0).GetChild(5).gameObject);
 
-        var i_g = Random.Range(1, 4);   //  random types
-        if (i_g == 1)   //  type 1
+        var i_type = Random.Range(1, 4);   //  random types
+        if (i_type == 1)   //  type 1
         {
-            g_[1].SetActive(true);
-            g_[4].SetActive(true);
+            g_list_clouds[1].SetActive(true);
+            g_list_clouds[4].SetActive(true);
         }
-        else if (i_g == 2)  //  type 2
+        else if (i_type == 2)  //  type 2
         {
-            i_g = Random.Range(1, 3);
-            if (i_g == 1)
+            i_type = Random.Range(1, 3);
+            if (i_type == 1)
             {
-                g_[0].SetActive(true);
-                g_[1].SetActive(true);
-                g_[3].SetActive(true);
-                g_[4].SetActive(true);
+                g_list_clouds[0].SetActive(true);
+                g_list_clouds[1].SetActive(true);
+                g_list_clouds[3].SetActive(true);
+                g_list_clouds[4].SetActive(true);
             }
             else
             {
-                g_[1].SetActive(true);
-                g_[2].SetActive(true);
-                g_[4].SetActive(true);
-                g_[5].SetActive(true);
+                g_list_clouds[1].SetActive(true);
+                g_list_clouds[2].SetActive(true);
+                g_list_clouds[4].SetActive(true);
+                g_list_clouds[5].SetActive(true);
             }
         }
-        else if (i_g == 3)  //  type 3
+        else if (i_type == 3)  //  type 3
         {
-            g_[0].SetActive(true);
-            g_[1].SetActive(true);
-            g_[2].SetActive(true);
-            g_[3].SetActive(true);
-            g_[4].SetActive(true);
-            g_[5].SetActive(true);
+            g_list_clouds[0].SetActive(true);
+            g_list_clouds[1].SetActive(true);
+            g_list_clouds[2].SetActive(true);
+            g_list_clouds[3].SetActive(true);
+            g_list_clouds[4].SetActive(true);
+            g_list_clouds[5].SetActive(true);
         }
 
         var f_scale = Random.Range(0.3f, 1f);
@@ -550,16 +544,14 @@ public class its_controller : MonoBehaviour
         if (Random.Range(0, 2) == 0)    //  1 <> 2
         {
             g1.transform.localScale = new Vector3(-f_scale, f_scale, 1f);
-            g1.transform.GetChild(0).transform.localScale = new Vector3(-1f, 1f, 1f);
+            g1.transform.GetChild(0).localScale = new Vector3(-1f, 1f, 1f);
         }
 
         g1.SetActive(true);
 
         /// anims speed
-        f_scale = Random.Range(0.5f, 1.5f);
-        g1.GetComponent<Animator>().SetFloat("f_speed", f_scale);
-        f_scale = Random.Range(0.5f, 1.5f);
-        g1.transform.GetChild(0).GetComponent<Animator>().SetFloat("f_speed", f_scale);
+        g1.GetComponent<Animator>().SetFloat("f_speed", Random.Range(0.5f, 1.5f));
+        g1.transform.GetChild(0).GetComponent<Animator>().SetFloat("f_speed", Random.Range(0.5f, 1.5f));
     }
     public void v_vote()
     {
@@ -636,7 +628,7 @@ public class its_controller : MonoBehaviour
         AndroidJavaObject oAndroidJavaObject = new AndroidJavaObject("android.content.Intent");
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
         oAndroidJavaObject.Call<AndroidJavaObject>("setAction", class_Intent.GetStatic<string>("ACTION_VIEW"));
-        oAndroidJavaObject.Call<AndroidJavaObject>("setData", uriClass.CallStatic<AndroidJavaObject>("parse", "" + _s_address));
+        oAndroidJavaObject.Call<AndroidJavaObject>("setData", uriClass.CallStatic<AndroidJavaObject>("parse", _s_address));
         oAndroidJavaObject.Call<AndroidJavaObject>("setPackage", _s_cafemyket);
         new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call("startActivity", oAndroidJavaObject);
         #endif
