@@ -112,37 +112,37 @@ public class EyeEnemy : MonoBehaviour
 			bodyCollider.enabled = false;
 
 
-			string s_rand = "";
+			string s_rlud = "";
 			List<float> f_list_trz = new List<float>();
 
 			if (collision.gameObject.name == "z")
 			{
-				s_rand = "rlud";
+				s_rlud = "rlud";
 				f_list_trz = new List<float> { -90f, 90f, 0f, 180 };
 			}
 			else if (collision.transform.position.x >= transform.position.x + 0.1f)
 			{
-				s_rand = "rlud";
+				s_rlud = "rlud";
 				f_list_trz = new List<float> { -90f, 90f, 0f, 180 };
 			}
 			else if (collision.transform.position.x <= transform.position.x - 0.1f)
 			{
-				s_rand = "lrud";
+				s_rlud = "lrud";
 				f_list_trz = new List<float> { 90f, -90f, 0f, 180 };
 			}
 			else if (collision.transform.position.y >= transform.position.y + 0.1f)
 			{
-				s_rand = "udlr";
+				s_rlud = "udlr";
 				f_list_trz = new List<float> { 0f, 180, 90f, -90 };
 			}
 			else if (collision.transform.position.y <= transform.position.y - 0.1f)
 			{
-				s_rand = "dulr";
+				s_rlud = "dulr";
 				f_list_trz = new List<float> { 180f, 0f, 90f, -90f };
 			}
 
 
-			StartCoroutine(iEnum_bullets(s_rand, f_list_trz));
+			StartCoroutine(iEnum_bullets(s_rlud, f_list_trz));
 		}
 		else
 		{
@@ -290,7 +290,7 @@ public class EyeEnemy : MonoBehaviour
 			sleepIcon.GetComponent<AudioSource>().enabled = false;
 		}
 
-		t_i_0_cornea_movement.transform.localScale = new Vector3(1f, 1f, 1f);
+		t_i_0_cornea_movement.localScale = new Vector3(1f, 1f, 1f);
 
 		for (int z = 0; z < sr_list_i_cornea.Count; z++)
 		{
@@ -311,7 +311,7 @@ public class EyeEnemy : MonoBehaviour
 
 
 			sleepIcon.SetActive(true);
-			t_i_0_cornea_movement.transform.localScale = new Vector3(1f, .3f, 1f);
+			t_i_0_cornea_movement.localScale = new Vector3(1f, .3f, 1f);
 		}
 		else if (i_stage == 1)
 		{
@@ -467,8 +467,7 @@ public class EyeEnemy : MonoBehaviour
 			s_position += "4";
 			s_position += s_list[i_rand][4].ToString();
 		}
-		int i_to_int_rand = int.Parse(s_position);
-		anim.SetInteger("i_position", i_to_int_rand);
+		anim.SetInteger("i_position", int.Parse(s_position));
 
 
 
