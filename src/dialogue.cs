@@ -95,13 +95,13 @@ public class dialogue : MonoBehaviour
 
             // Side 1 gives all texts an x scale of -0.003 and side 2 gives 0.003; y is 0.003
             // either way.
-            float f_x_rnd = 0.003f;
+            float f_x_scale = 0.003f;
             if (i_rand == 1) {
-                f_x_rnd *= -1f;
+                f_x_scale *= -1f;
             }
             
             for (int i = 0; i < txt_list_txt_ok_no.Count; i++) {
-                txt_list_txt_ok_no[i].transform.localScale = new Vector3(f_x_rnd, 0.003f, 1f);
+                txt_list_txt_ok_no[i].transform.localScale = new Vector3(f_x_scale, 0.003f, 1f);
             }
 
             
@@ -125,10 +125,10 @@ public class dialogue : MonoBehaviour
     /// </summary>
     IEnumerator iEnum_anim_type()
     {
-        List<string> __s_list_txt_ok_no = new List<string>();
-        __s_list_txt_ok_no.Add(txt_list_txt_ok_no[0].text);
-        __s_list_txt_ok_no.Add(txt_list_txt_ok_no[1].text);
-        __s_list_txt_ok_no.Add(txt_list_txt_ok_no[2].text);
+        List<string> s_list_txt_ok_no = new List<string>();
+        s_list_txt_ok_no.Add(txt_list_txt_ok_no[0].text);
+        s_list_txt_ok_no.Add(txt_list_txt_ok_no[1].text);
+        s_list_txt_ok_no.Add(txt_list_txt_ok_no[2].text);
         
 
         txt_list_txt_ok_no[0].text = "";
@@ -141,14 +141,14 @@ public class dialogue : MonoBehaviour
 
         int i_max_length = 66;
         for (int i = 0; i < i_max_length; i++) {
-            if (i < __s_list_txt_ok_no[0].Length) {
-                txt_list_txt_ok_no[0].text += __s_list_txt_ok_no[0][i];
+            if (i < s_list_txt_ok_no[0].Length) {
+                txt_list_txt_ok_no[0].text += s_list_txt_ok_no[0][i];
             }
-            if (i < __s_list_txt_ok_no[1].Length) {
-                txt_list_txt_ok_no[1].text += __s_list_txt_ok_no[1][i];
+            if (i < s_list_txt_ok_no[1].Length) {
+                txt_list_txt_ok_no[1].text += s_list_txt_ok_no[1][i];
             }
-            if (i < __s_list_txt_ok_no[2].Length) {
-                txt_list_txt_ok_no[2].text += __s_list_txt_ok_no[2][i];
+            if (i < s_list_txt_ok_no[2].Length) {
+                txt_list_txt_ok_no[2].text += s_list_txt_ok_no[2][i];
             }
 
             yield return new WaitForSeconds(0.01f);
@@ -187,8 +187,7 @@ public class dialogue : MonoBehaviour
     void v_ae_destroy_self()
     {
         if (CurrentTarget != null) {
-            string s = CurrentTarget.name;
-            CurrentTarget.name = "" + s[0];
+            CurrentTarget.name = CurrentTarget.name[0].ToString();
             if (IsBig) {
                 Vector3 v = CurrentTarget.transform.position;
                 v.z = 10f;
