@@ -47,16 +47,16 @@ public class music_manager : MonoBehaviour
 
 
 
-        var ac_list_ = new List<AudioClip>();
+        var ac_list_clips = new List<AudioClip>();
         for (int i1 = 0; i1 < class_list_ac.Count; i1++)
         {
             if (_s_name == class_list_ac[i1].s_name)
             {
-                ac_list_ = class_list_ac[i1].ac_list_clips;
+                ac_list_clips = class_list_ac[i1].ac_list_clips;
                 break;
             }
         }
-        if (ac_list_.Count == 0)
+        if (ac_list_clips.Count == 0)
         {
             print("music_manager :" + _s_name + "its not exist :(");
             return;
@@ -64,7 +64,7 @@ public class music_manager : MonoBehaviour
 
 
 
-        au_list_players[i_player].clip = ac_list_[Random.Range(0, ac_list_.Count)];
+        au_list_players[i_player].clip = ac_list_clips[Random.Range(0, ac_list_clips.Count)];
 
         if (_its_random)
         {
