@@ -53,14 +53,13 @@ namespace UnityEngine
     {
         static System.Random random = new System.Random();
         public static void InitState(int seed) => random = new System.Random(seed);
-        public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
+        public static int Range(int min, int max) => random.Next(min, max);
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 
     public static class Time
     {
         public static float deltaTime;
-        public static float time => (float)Engine.time;
     }
 
     // The host presses and releases; each is seen only in the next frame.
